@@ -452,6 +452,7 @@ namespace PersianDateControls
 
                 base.Text = (value != null && value.GetType().FullName != "System.DateTime")
                     ? string.Empty : Convertor.ToPersianDate((DateTime?)value, formatString);
+                this.ViewState["DateValue"] = value as DateTime?;
             }
         }
 

@@ -13,7 +13,7 @@ namespace PersianDateControls
     [Themeable(true)]
     [Designer(@"PersianDateControls.ScriptManagerDesigner")]
     [ToolboxData("<{0}:PersianDateScriptManager runat=server></{0}:PersianDateScriptManager>")]
-    [ToolboxBitmap(typeof(WebPartManager))]
+    [ToolboxBitmap(typeof(Literal))]
     public sealed class PersianDateScriptManager : Control
     {
         #region Main Settings

@@ -66,7 +66,7 @@ namespace PersianDateControls
     /// </summary>
     [Designer(@"PersianDateControls.TextBoxDesigner")]
     [ToolboxData("<{0}:PersianDateTextBox runat=server ></{0}:PersianDateTextBox>")]
-    [ToolboxBitmap(typeof(ImportCatalogPart))]
+    [ToolboxBitmap(typeof(TextBox))]
     [DefaultProperty("DateValue")]
     public sealed class PersianDateTextBox : TextBox
     {

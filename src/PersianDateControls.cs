@@ -220,6 +220,7 @@ namespace PersianDateControls
             // The shown month, the selected date and today all start at the server's current
             // Persian date. The script later replaces the shown and selected values with the
             // field's date if that date is valid.
+            DateTime now = DateTime.Now;
             globalScriptBlock += string.Format("var {{0}}currentYear = {0};"
                 + "var {{0}}currentMonth = {1};"
                 + "var {{0}}currentDay = {2};"
@@ -229,7 +230,7 @@ namespace PersianDateControls
                 + "var {{0}}thisYear = {0};"
                 + "var {{0}}thisMonth = {1};"
                 + "var {{0}}thisDay = {2};",
-                persianCalendar.GetYear(DateTime.Now), persianCalendar.GetMonth(DateTime.Now), persianCalendar.GetDayOfMonth(DateTime.Now));
+                persianCalendar.GetYear(now), persianCalendar.GetMonth(now), persianCalendar.GetDayOfMonth(now));
 
             // These values are spliced in without quoting. A null property yields an empty array,
             // and names must already be quoted, comma-separated script strings.

@@ -186,9 +186,10 @@ namespace PersianDateControls
 
             // Today's date in the Solar Hijri calendar seeds the current, selected and today
             // variables alike; the server clock decides it, not the browser's.
+            DateTime now = DateTime.Now;
             customSetting +=
                 string.Format(@"var currentYear = {0};var currentMonth = {1};var currentDay = {2};var selectedYear = {0};var selectedMonth = {1};var selectedDay = {2};var thisYear = {0};var thisMonth = {1};var thisDay = {2};",
-                persianCalendar.GetYear(DateTime.Now), persianCalendar.GetMonth(DateTime.Now), persianCalendar.GetDayOfMonth(DateTime.Now));
+                persianCalendar.GetYear(now), persianCalendar.GetMonth(now), persianCalendar.GetDayOfMonth(now));
 
             // MonthsName, WeekDaysName and the forbidden lists are not escaped or validated here.
             customSetting +=

@@ -395,8 +395,8 @@ namespace PersianDateControls
         {
             try
             {
-                return this.Context.Request.ApplicationPath +
-                       this.Context.Server.MapPath(this.IconUrl).Substring(this.Context.Server.MapPath("~").Length).Replace(@"\", @"/");
+                return VirtualPathUtility.AppendTrailingSlash(this.Context.Request.ApplicationPath) +
+                       this.Context.Server.MapPath(this.IconUrl).Substring(this.Context.Server.MapPath("~").Length).Replace(@"\", @"/").TrimStart('/');
             }
             catch
             {

@@ -90,7 +90,7 @@ namespace PersianDateControls
             // Any object other than a DateTime clears the stored value instead of throwing.
             set
             {
-                base.Value = (value != null && value.GetType().FullName != "System.DateTime")
+                base.Value = (value != null && !(value is DateTime))
                     ? string.Empty : Convertor.ToPersianDate((DateTime?)value);
             }
         }
@@ -451,7 +451,7 @@ namespace PersianDateControls
                 // from DateFormat instead.
                 if (formatString == string.Empty) formatString = Convertor.GetFormatString(this.DateFormat);
 
-                base.Text = (value != null && value.GetType().FullName != "System.DateTime")
+                base.Text = (value != null && !(value is DateTime))
                     ? string.Empty : Convertor.ToPersianDate((DateTime?)value, formatString);
                 this.ViewState["DateValue"] = value as DateTime?;
             }

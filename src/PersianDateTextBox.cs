@@ -88,7 +88,7 @@ namespace PersianDateControls
             {
                 // Anything that is not a DateTime, including null, clears the text instead of
                 // throwing.
-                base.Text = (value == null || value.GetType().FullName != "System.DateTime") ?
+                base.Text = !(value is DateTime) ?
                             string.Empty : Convertor.ToPersianDate((DateTime)value);
             }
         }

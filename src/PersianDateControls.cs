@@ -372,8 +372,7 @@ namespace PersianDateControls
             scriptBlock += "function {0}IsLeap(year) {var yearIndex = year % 33;"
             + " return ((yearIndex == 1) || (yearIndex == 5) || (yearIndex == 9) || (yearIndex == 13) || (yearIndex == 17) || (yearIndex == 22) || (yearIndex == 26) || (yearIndex == 30)); } ";
 
-            scriptBlock += string.Format("function {{0}}HideDatePicker() {{ if ({{0}}autoPostBack) {0}.submit(); else {{0}}RenderDatePicker(); }} "
-            + "function {{0}}GetMonthDays(year, month) {{ if (month >= 1 && month <= 6) return 31; if (month >= 7 && month <= 11) return 30; if (!{0}IsLeap(year)) return 29; return 30; }} ", this.Page.Form.Name);
+            scriptBlock += string.Format("function {{0}}HideDatePicker() {{ if ({{0}}autoPostBack) {0}.submit(); else {{0}}RenderDatePicker(); }} ", this.Page.Form.Name);
 
             // Months 1 to 6 have 31 days and months 7 to 11 have 30. Month 12 has 29 days, or 30
             // in a leap year.
